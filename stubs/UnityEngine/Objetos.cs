@@ -75,6 +75,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public T GetComponent<T>() where T : class { return componentes.OfType<T>().FirstOrDefault(); }
+		public T[] GetComponents<T>() where T : class { return componentes.OfType<T>().ToArray(); }
 		public Component GetComponent(Type tipo) { return componentes.FirstOrDefault(c => tipo.IsInstanceOfType(c)); }
 		public Component GetComponent(string tipo) { return componentes.FirstOrDefault(c => c.GetType().Name == tipo); }
 
