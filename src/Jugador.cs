@@ -542,7 +542,7 @@ public class Jugador : MonoBehaviour {
 							}
 							//SI TIENE EL BALON EL COMPANERO
 							else if(juego.equipo_posesion == equipo) {
-								if(juego.jugador[juego.equipo_posesion].transform.position.x < 0) { //Vamos a nuestra parte
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x < 0) { //Vamos a nuestra parte
 									punto = new Vector2(Random.Range(-120, -1100), Random.Range(80, -520));
 									//Control punto seguro
 									Color color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
@@ -552,7 +552,7 @@ public class Jugador : MonoBehaviour {
 										color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
 									}
 								}
-								if(juego.jugador[juego.equipo_posesion].transform.position.x > 0) { //Estamos en la contraria por juego
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x > 0) { //Estamos en la contraria por juego
 									// The x band is narrowed to -120..-610, the half nearer the
 									// centre line.
 									punto = new Vector2(Random.Range(-120, -610), Random.Range(80, -520));
@@ -567,7 +567,7 @@ public class Jugador : MonoBehaviour {
 							}
 							//SI LO TIENE EL OPONENTE
 							else if(juego.equipo_posesion != equipo) {
-								if(juego.jugador[juego.equipo_posesion].transform.position.x < 0) { //En su campo
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x < 0) { //En su campo
 									punto = new Vector2(Random.Range(-120, -610), Random.Range(80, -520));
 									//Control punto seguro
 									Color color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
@@ -577,7 +577,7 @@ public class Jugador : MonoBehaviour {
 										color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
 									}
 								}
-								if(juego.jugador[juego.equipo_posesion].transform.position.x > 0) { //Estamos en la contraria por juego
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x > 0) { //Estamos en la contraria por juego
 									// The x band is narrowed to -610..-1100, the far back of the
 									// half.
 									punto = new Vector2(Random.Range(-610, -1100), Random.Range(80, -520));
@@ -609,7 +609,7 @@ public class Jugador : MonoBehaviour {
 							}
 							//SI TIENE EL BALON EL COMPANERO
 							else if(juego.equipo_posesion == equipo) {
-								if(juego.jugador[juego.equipo_posesion].transform.position.x > 0) { //Vamos a nuestra parte
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x > 0) { //Vamos a nuestra parte
 									punto = new Vector2(Random.Range(120, 1100), Random.Range(80, -520));
 									//Control punto seguro
 									Color color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
@@ -619,7 +619,7 @@ public class Jugador : MonoBehaviour {
 										color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
 									}
 								}
-								if(juego.jugador[juego.equipo_posesion].transform.position.x < 0) { //Estamos en la contraria por juego
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x < 0) { //Estamos en la contraria por juego
 									punto = new Vector2(Random.Range(120, 610), Random.Range(80, -520));
 									//Control punto seguro
 									Color color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
@@ -632,7 +632,7 @@ public class Jugador : MonoBehaviour {
 							}
 							//SI LO TIENE EL OPONENTE
 							else if(juego.equipo_posesion != equipo) {
-								if(juego.jugador[juego.equipo_posesion].transform.position.x > 0) { //En su campo
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x > 0) { //En su campo
 									punto = new Vector2(Random.Range(120, 610), Random.Range(80, -520));
 									//Control punto seguro
 									Color color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
@@ -642,7 +642,7 @@ public class Jugador : MonoBehaviour {
 										color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
 									}
 								}
-								if(juego.jugador[juego.equipo_posesion].transform.position.x < 0) { //Estamos en la contraria por juego
+								if(juego.jugador[juego.balon.id_posesion].transform.position.x < 0) { //Estamos en la contraria por juego
 									punto = new Vector2(Random.Range(610, 1100), Random.Range(80, -520));
 									//Control punto seguro
 									Color color_zona =  Brivitra.Calcula.Zona(punto, juego.zonas, 2);
