@@ -68,10 +68,10 @@ public static class Program {
 		Motor.salida("Orden desconocida: " + partes[0] + " (frames, tecla, suelta, raton, click, escribe, ver, mapa)");
 	}
 
-	/// <summary>Por nombre, o por ruta con / desde un objeto raiz.</summary>
+	/// <summary>Por nombre, o por ruta con / desde un objeto con el primer nombre.</summary>
 	static GameObject Busca (string nombre) {
 		string[] ruta = nombre.Split('/');
-		GameObject objeto = Motor.Objetos.FirstOrDefault(o => o.name == ruta[0] && (ruta.Length == 1 || o.transform.parent == null));
+		GameObject objeto = GameObject.Find(ruta[0]);
 		for (int i = 1; i < ruta.Length && objeto != null; i++) {
 			Transform hijo = objeto.transform.FindChild(ruta[i]);
 			objeto = hijo == null ? null : hijo.gameObject;

@@ -46,8 +46,14 @@ public class Juego : MonoBehaviour {
 	public int[] tanteo_juego;
 	public bool accion_para_set;
 	public int ultimo_controlado;
-	public int equipo_posesion;
 	public Vector2 destino;
+
+	/// <summary>
+	/// Equipo que tiene el balon, -1 si nadie: se lee del balon, asi vale tambien a mitad de frame y en pausa.
+	/// </summary>
+	public int equipo_posesion {
+		get { return balon.posesion && balon.id_posesion != -1 ? jugador[balon.id_posesion].equipo : -1; }
+	}
 
 	// Internas
 	private int equipo_saque;
@@ -79,7 +85,6 @@ public class Juego : MonoBehaviour {
 		tanteo_juego = new int[2];
 		cuarto = 1;
 		ultimo_controlado = -1;
-		equipo_posesion = -1;
 		equipo_saque = 1;
 	}
 
@@ -106,9 +111,6 @@ public class Juego : MonoBehaviour {
 		if (balon.posesion && balon.id_posesion != -1) {
 			Vector3 pos = jugador[balon.id_posesion].transform.position;
 			balon.transform.position = new Vector3(pos.x, pos.y, pos.z - 1);
-			equipo_posesion = jugador[balon.id_posesion].equipo;
-		} else {
-			equipo_posesion = -1;
 		}
 		destino = new Vector2(balon.transform.position.x, balon.transform.position.y);
 

@@ -28,6 +28,7 @@ namespace Pruebas
 			Assert.InRange(castigado.transform.position.x, -(2470 - castigado.transform.position.y) / 2.2f - 40, -(2470 - castigado.transform.position.y) / 2.2f + 40);
 			Assert.Equal(objetivo, juego.balon.id_posesion);
 			Assert.Equal(new[] { 0, 1 }, juego.tanteo_juego);
+			Assert.Empty(Motor.errores);
 		}
 
 		[Fact]
@@ -40,6 +41,7 @@ namespace Pruebas
 			Assert.True(Ayuda.Hasta(() => !juego.jugador[tirador].castigado, 600));
 			Assert.Equal(4, juego.jugador[tirador].zona);
 			Assert.True(Ayuda.Hasta(() => juego.tanteo_juego[0] == 1 && juego.tanteo_juego[1] == 0, 600));
+			Assert.Empty(Motor.errores);
 		}
 
 		[Fact]
@@ -125,6 +127,26 @@ namespace Pruebas
 			Assert.Equal(3, juego.jugador[2].zona);
 			Assert.Equal(1, juego.BuscaCompaneroCercano(0, true));
 			Assert.Equal(2, juego.BuscaCompaneroCercano(0, false));
+		}
+
+		[Fact]
+		public void Con_el_balon_en_su_campo_los_companeros_del_que_lo_tiene_se_abren_por_todo_el_campo()
+		{
+			Juego juego = PartidoSinEvasion();
+			Ayuda.EsperaSaque(juego);
+			juego.CambiaControlado(3);
+			juego.balon.NuevaPosesion(3);
+			juego.jugador[4].factor_evasion = 1;
+
+			float x_maxima = 0;
+			for (int i = 0; i < 1800; i++)
+			{
+				Motor.Frame();
+				x_maxima = System.Math.Max(x_maxima, juego.jugador[4].transform.position.x);
+			}
+			Assert.Equal(3, juego.balon.id_posesion);
+			Assert.True(x_maxima > 700);
+			Assert.Empty(Motor.errores);
 		}
 
 		[Fact]
