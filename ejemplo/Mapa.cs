@@ -10,7 +10,7 @@ public static class Mapa
 	const string SPRITES = "SMRC";
 
 	/// <summary>Un cuadrado de 1 × 1 desde el origen del tile, con el material y la colisión que se le den.</summary>
-	static tk2dSpriteDefinition Cuadro(int material, tk2dSpriteDefinition.ColliderType tipo, Vector3[] colision, int[] indices)
+	public static tk2dSpriteDefinition Cuadro(int material, tk2dSpriteDefinition.ColliderType tipo, Vector3[] colision, params int[] indices)
 	{
 		Vector3[] esquinas = { new Vector3(0, 0), new Vector3(1, 0), new Vector3(0, 1), new Vector3(1, 1) };
 		return new tk2dSpriteDefinition
@@ -39,10 +39,10 @@ public static class Mapa
 		{
 			materials = new[] { new Material("Tierra"), new Material("Piedra") },
 			spriteDefinitions = new[] {
-				Cuadro(0, tk2dSpriteDefinition.ColliderType.None, new Vector3[0], new int[0]),
-				Cuadro(1, tk2dSpriteDefinition.ColliderType.Box, caja, new int[0]),
-				Cuadro(0, tk2dSpriteDefinition.ColliderType.Mesh, rampa, new[] { 0, 2, 1, 1, 2, 3 }),
-				Cuadro(0, tk2dSpriteDefinition.ColliderType.Box, caja, new int[0]) }
+				Cuadro(0, tk2dSpriteDefinition.ColliderType.None, new Vector3[0]),
+				Cuadro(1, tk2dSpriteDefinition.ColliderType.Box, caja),
+				Cuadro(0, tk2dSpriteDefinition.ColliderType.Mesh, rampa, 0, 2, 1, 1, 2, 3),
+				Cuadro(0, tk2dSpriteDefinition.ColliderType.Box, caja) }
 		};
 		LayerInfo[] capas = { new LayerInfo { name = "suelo", generateCollider = false }, new LayerInfo { name = "muros", useColor = false } };
 		tk2dTileMapData datos = new tk2dTileMapData { tilePrefabs = new GameObject[4], Layers = capas };

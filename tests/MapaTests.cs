@@ -14,22 +14,6 @@ namespace Pruebas
 		static readonly tk2dSpriteDefinition.ColliderType NINGUNA = tk2dSpriteDefinition.ColliderType.None,
 			DE_CAJA = tk2dSpriteDefinition.ColliderType.Box, DE_MALLA = tk2dSpriteDefinition.ColliderType.Mesh;
 
-		static tk2dSpriteDefinition Cuadro(int material, tk2dSpriteDefinition.ColliderType tipo, Vector3[] colision, params int[] indices)
-		{
-			Vector3[] esquinas = { new Vector3(0, 0), new Vector3(1, 0), new Vector3(0, 1), new Vector3(1, 1) };
-			return new tk2dSpriteDefinition
-			{
-				positions = esquinas,
-				uvs = esquinas.Select(e => (Vector2)e).ToArray(),
-				indices = new[] { 0, 3, 1, 2, 3, 0 },
-				untrimmedBoundsData = new[] { new Vector3(0.5f, 0.5f), new Vector3(1, 1) },
-				materialId = material,
-				colliderType = tipo,
-				colliderVertices = colision,
-				colliderIndicesFwd = indices
-			};
-		}
-
 		/// <summary>
 		/// Vacía el motor y hace un mapa de 4 × 2 tiles en dos trozos de 2 × 2. Sprites: suelo (material 0, sin colisión),
 		/// caja (material 1), malla (una cara tres veces, la segunda por un vértice a 0.005, y otra con uno a 0.02) y cofre (prefab).
@@ -43,8 +27,8 @@ namespace Pruebas
 			mapa.SpriteCollectionInst = new tk2dSpriteCollectionData
 			{
 				materials = new[] { new Material("Suelo"), new Material("Cajas") },
-				spriteDefinitions = new[] { Cuadro(0, NINGUNA, new Vector3[0]), Cuadro(1, DE_CAJA, caja),
-					Cuadro(0, DE_MALLA, malla, 0, 1, 2, 2, 1, 3, 0, 2, 1, 1, 2, 4), Cuadro(0, DE_CAJA, caja) }
+				spriteDefinitions = new[] { Mapa.Cuadro(0, NINGUNA, new Vector3[0]), Mapa.Cuadro(1, DE_CAJA, caja),
+					Mapa.Cuadro(0, DE_MALLA, malla, 0, 1, 2, 2, 1, 3, 0, 2, 1, 1, 2, 4), Mapa.Cuadro(0, DE_CAJA, caja) }
 			};
 			mapa.data = new tk2dTileMapData { tilePrefabs = new GameObject[4], Layers = capas.Length > 0 ? capas : new[] { new LayerInfo() } };
 			mapa.data.tilePrefabs[COFRE] = new GameObject("Cofre");

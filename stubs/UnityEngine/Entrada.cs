@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Return, Escape, Space, UpArrow, DownArrow, RightArrow, LeftArrow, X, Z }
+	public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow, X, Z }
 
 	public struct Touch
 	{

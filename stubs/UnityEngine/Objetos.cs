@@ -169,12 +169,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void StopAllCoroutines()
-		{
-			foreach (Corrutina c in corrutinas) c.parada = true;
-			corrutinas.Clear();
-		}
-
 		/// <summary>Como en Unity, la corrutina corre al momento hasta su primer yield.</summary>
 		Coroutine Arranca(IEnumerator rutina, string nombre)
 		{
@@ -235,7 +229,6 @@ namespace UnityEngine
 			set { localPosition = parent_ == null ? value : value - parent_.position; }
 		}
 
-		public int childCount { get { return hijos.Count; } }
 		public IEnumerator GetEnumerator() { return hijos.ToList().GetEnumerator(); }
 
 		public Transform FindChild(string nombre)

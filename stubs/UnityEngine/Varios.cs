@@ -40,12 +40,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1;
-		public bool isPlaying { get; private set; }
-		public void Play()
-		{
-			isPlaying = true;
-			Motor.salida("Sonido: " + name);
-		}
+		public void Play() { Motor.salida("Sonido: " + name); }
 	}
 
 	public static class AudioListener
