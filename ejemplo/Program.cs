@@ -97,7 +97,7 @@ public static class Program {
 		tk2dTextMesh texto = objeto.GetComponent<tk2dTextMesh>();
 		if (texto != null) linea += " texto=\"" + (texto.texto_mostrado ?? string.Empty).Replace("\n", "\\n") + "\"";
 		Renderer renderer = objeto.GetComponent<Renderer>();
-		if (renderer != null) linea += renderer.enabled && objeto.transform.localScale.x != 0 ? " visible" : " oculto";
+		if (renderer != null) linea += renderer.enabled && objeto.transform.localScale.x != 0 && (sprite == null || sprite.color.a > 0) ? " visible" : " oculto";
 		Motor.salida(linea);
 		foreach (MonoBehaviour script in objeto.GetComponents<MonoBehaviour>()) {
 			Type tipo = script.GetType();
