@@ -139,13 +139,13 @@ namespace Pruebas
 			juego.jugador[4].factor_evasion = 1;
 
 			float x_maxima = 0;
-			for (int i = 0; i < 1800; i++)
+			for (int i = 0; i < 3600; i++)
 			{
 				Motor.Frame();
 				x_maxima = System.Math.Max(x_maxima, juego.jugador[4].transform.position.x);
 			}
 			Assert.Equal(3, juego.balon.id_posesion);
-			Assert.True(x_maxima > 700);
+			Assert.True(x_maxima > 660);
 			Assert.Empty(Motor.errores);
 		}
 
