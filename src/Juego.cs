@@ -141,19 +141,27 @@ public class Juego : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// El jugador mas cercano a origen entre los que valen; -1 si ninguno vale.
+	/// </summary>
+	int MasCercano (GameObject origen, System.Predicate<int> vale) {
+		int cercano = -1;
+		float distancia_minima = Mathf.Infinity;
+		for (int i = 0; i < jugador.Length; i++) {
+			if (!vale(i)) continue;
+			float distancia = Brivitra.Calcula.Distancia(origen, jugador[i].gameObject);
+			if (distancia < distancia_minima) {
+				distancia_minima = distancia;
+				cercano = i;
+			}
+		}
+		return cercano;
+	}
+
+	/// <summary>
 	/// El rival en juego mas cercano, marcado como objetivo; -1 si no hay.
 	/// </summary>
 	public int JugadorObjetivo (int id) {
-		int objetivo = -1;
-		float distancia_minima = Mathf.Infinity;
-		for (int i = 0; i < jugador.Length; i++) {
-			if (jugador[i].equipo == jugador[id].equipo || !EnJuego(i)) continue;
-			float distancia = Brivitra.Calcula.Distancia(jugador[id].gameObject, jugador[i].gameObject);
-			if (distancia < distancia_minima) {
-				distancia_minima = distancia;
-				objetivo = i;
-			}
-		}
+		int objetivo = MasCercano(jugador[id].gameObject, i => jugador[i].equipo != jugador[id].equipo && EnJuego(i));
 		if (objetivo != -1) jugador[objetivo].objetivo = true;
 		return objetivo;
 	}
@@ -162,18 +170,7 @@ public class Juego : MonoBehaviour {
 	/// El compañero en juego mas cercano; con en_zona_accion, solo uno que este en su campo (zona 4). -1 si no hay.
 	/// </summary>
 	public int BuscaCompaneroCercano (int id, bool en_zona_accion) {
-		int companero = -1;
-		float distancia_minima = Mathf.Infinity;
-		for (int i = 0; i < jugador.Length; i++) {
-			if (i == id || jugador[i].equipo != jugador[id].equipo || !EnJuego(i)) continue;
-			if (en_zona_accion && jugador[i].zona != 4) continue;
-			float distancia = Brivitra.Calcula.Distancia(jugador[id].gameObject, jugador[i].gameObject);
-			if (distancia < distancia_minima) {
-				distancia_minima = distancia;
-				companero = i;
-			}
-		}
-		return companero;
+		return MasCercano(jugador[id].gameObject, i => i != id && jugador[i].equipo == jugador[id].equipo && EnJuego(i) && (!en_zona_accion || jugador[i].zona == 4));
 	}
 
 	public void CambiaControlado (int id) {
@@ -192,11 +189,7 @@ public class Juego : MonoBehaviour {
 	public void BalonFuera () {
 		estado = Estados.EN_PAUSA_COMPENSANDO_VOLEIBOL;
 
-		int cercano = 0;
-		for (int i = 1; i < jugador.Length; i++) {
-			if (Brivitra.Calcula.Distancia(jugador[i].gameObject, balon.gameObject) < Brivitra.Calcula.Distancia(jugador[cercano].gameObject, balon.gameObject)) cercano = i;
-		}
-
+		int cercano = MasCercano(balon.gameObject, i => true);
 		Jugador buscador = jugador[cercano];
 		if (buscador.controlado) {
 			ultimo_controlado = cercano;

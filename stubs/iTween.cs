@@ -32,12 +32,11 @@ public class iTween : MonoBehaviour
 		iTween t = objetivo.AddComponent<iTween>();
 		t.args = new Hashtable(args, StringComparer.OrdinalIgnoreCase);
 		t.tipo = tipo;
-		t.duracion = Numero("time", 1f);
-		t.retraso = Numero("delay", 0f);
-
-		float Numero(string clave, float defecto) { return args[clave] == null ? defecto : Convert.ToSingle(args[clave]); }
+		t.duracion = t.Lee("time", 1f);
+		t.retraso = t.Lee("delay", 0f);
 	}
 
+	/// <summary>El número de esa clave, o el valor dado si no está.</summary>
 	float Lee(string clave, float actual) { return args[clave] == null ? actual : Convert.ToSingle(args[clave]); }
 
 	Vector3 Destino(Vector3 actual)
@@ -53,7 +52,7 @@ public class iTween : MonoBehaviour
 		{
 			case "value": desde = new Vector3(Lee("from", 0), 0); hasta = new Vector3(Lee("to", 0), 0); break;
 			case "moveto": desde = transform.position; hasta = Destino(desde); break;
-			case "moveby": desde = Vector3.zero; hasta = new Vector3(Lee("x", 0), Lee("y", 0), Lee("z", 0)); break;
+			case "moveby": desde = Vector3.zero; hasta = Destino(desde); break;
 			case "scale": desde = transform.localScale; hasta = Destino(desde); break;
 			case "rotate": desde = transform.localEulerAngles; hasta = Destino(desde); break;
 		}

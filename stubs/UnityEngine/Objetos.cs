@@ -151,13 +151,9 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator rutina) { return Arranca(rutina, null); }
 
-		public Coroutine StartCoroutine(string metodo) { return StartCoroutine(metodo, null); }
-
-		public Coroutine StartCoroutine(string metodo, object valor)
+		public Coroutine StartCoroutine(string metodo)
 		{
-			MethodInfo m = Motor.Metodo(GetType(), metodo);
-			object[] args = m.GetParameters().Length == 0 ? null : new[] { valor };
-			return Arranca((IEnumerator)m.Invoke(this, args), metodo);
+			return Arranca((IEnumerator)Motor.Metodo(GetType(), metodo).Invoke(this, null), metodo);
 		}
 
 		public void StopCoroutine(string metodo)
