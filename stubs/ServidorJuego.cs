@@ -13,6 +13,7 @@ namespace Sustitutos{
 
 		private HttpListener listener;
 		private Thread hilo;
+		private volatile bool cerrado;
 		private string ruta_test, ruta_base, ruta_auth;
 		private int[] hash_array;
 		//cada usuario como {usuario, password, id, equipo}
@@ -48,17 +49,18 @@ namespace Sustitutos{
 		}
 
 		public void Dispose(){
+			cerrado=true;
 			listener.Close();
 			hilo?.Join(1000);
 		}
 
 		//atiende las peticiones de una en una hasta que se cierra el listener
 		private void Escucha(){
-			while(listener.IsListening){
+			while(!cerrado){
 				try{
 					Atiende(listener.GetContext());
 				}catch(Exception e){
-					if(listener.IsListening){
+					if(!cerrado){
 						Console.Error.WriteLine("Servidor: "+e.Message);
 					}
 				}
