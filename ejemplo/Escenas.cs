@@ -47,13 +47,14 @@ public static class Escenas {
 		return boton;
 	}
 
-	static GameObject Camara (float orthographic_size, params Type[] componentes) {
+	/// <summary>La camara principal; con fade, el Fade que buscan Menu, Enfrentamiento y Resultado.</summary>
+	static GameObject Camara (float orthographic_size, bool con_fade, params Type[] componentes) {
 		GameObject camara = Obj("Camara", null, 0, 0, typeof(Camera));
 		camara.transform.localPosition = new Vector3(0, 0, -1000);
 		camara.tag = "MainCamera";
 		camara.GetComponent<Camera>().orthographicSize = orthographic_size;
 		foreach (Type tipo in componentes) camara.AddComponent(tipo);
-		Sprite("Fade", camara, 0, 0, typeof(Fade));
+		if (con_fade) Sprite("Fade", camara, 0, 0, typeof(Fade));
 		return camara;
 	}
 
@@ -71,7 +72,7 @@ public static class Escenas {
 		Boton("Boton2", botonera, 0, 0);
 		Sprite("Fondo", botonera, 0, 0);
 
-		Camara(320);
+		Camara(320, true);
 
 		GameObject login = Obj("Login", null, 0, 0, typeof(PantallaLogin));
 		GameObject centro = Sprite("Centro", login, 0, 40);
@@ -93,9 +94,10 @@ public static class Escenas {
 	}
 
 	static void Enfrentamiento () {
-		Camara(320);
-		Sprite("Fondo Azul", null, -240, 0);
-		Sprite("Fondo Rojo", null, 240, 0);
+		Camara(320, true);
+		// El equipo del usuario sale a la derecha en azul, y el del ordenador a la izquierda en rojo.
+		Sprite("Fondo Azul", null, 240, 0);
+		Sprite("Fondo Rojo", null, -240, 0);
 		Sprite("VS", null, 0, 0);
 		Sprite("Texto Derecha", null, 240, -220);
 		Sprite("Texto Izquierda", null, -240, -220);
@@ -113,7 +115,8 @@ public static class Escenas {
 			Sprite("Seleccion", jugador, 0, 0);
 			Sprite("Objetivo", jugador, 0, 0);
 		}
-		Camara(640, typeof(global::Camara));
+		// Nada del partido busca un Fade: sin el, la camara se ve clara.
+		Camara(640, false, typeof(global::Camara));
 
 		// Controles en pantalla, vistos por la camara GUI, en la capa 10.
 		Obj("GUI", null, 0, 0, typeof(Camera)).transform.localPosition = new Vector3(0, 0, -100);
@@ -134,7 +137,7 @@ public static class Escenas {
 		Texto("Tiempo", marcador, 0, -40);
 		Texto("Set", marcador, 0, -80);
 
-		GameObject pausa = Obj("PantallaPausa", null, 0, 0, typeof(PantallaPausa));
+		GameObject pausa = Obj("PantallaPausa", null, 0, 0);
 		GameObject menu_pausa = Obj("MenuPausa", pausa, 0, 0);
 		string[] botones = { "BotonSeguirJugando", "BotonReiniciar", "BotonSalir", "BotonInstrucciones", "BotonSonido" };
 		for (int i = 0; i < botones.Length; i++) Boton(botones[i], menu_pausa, 0, 160 - 80 * i);
@@ -157,10 +160,13 @@ public static class Escenas {
 		Sprite("Pantalla2", reglas, 0, 0);
 		Boton("FlechaDerecha", reglas, 300, 0);
 		Boton("FlechaIzquierda", reglas, -300, 0);
+		// El script de la pausa, despues de sus hijos: el Start del Fade de PausaFade lo pone negro,
+		// y el de PantallaPausa, que va despues, lo aclara.
+		pausa.AddComponent<PantallaPausa>();
 	}
 
 	static void Resultado () {
-		Camara(320);
+		Camara(320, true);
 		Boton("BotonMenu", null, -300, -260);
 		Boton("BotonRepetir", null, 0, -260);
 		Boton("BotonResultado", null, 300, -260);
