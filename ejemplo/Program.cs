@@ -55,6 +55,7 @@ public static class Program {
 				return;
 			case "ver":
 				if (resto.Length == 0) {
+					Motor.salida(string.Format("AudioListener volumen={0:0.##}", AudioListener.volume));
 					foreach (GameObject o in Motor.Objetos) Ver(o);
 				} else {
 					GameObject raiz = Busca(resto);
@@ -89,13 +90,16 @@ public static class Program {
 		return t.parent == null ? t.gameObject.name : Ruta(t.parent) + "/" + t.gameObject.name;
 	}
 
-	/// <summary>Ruta, posicion, sprite, texto, si se ve, y los campos y propiedades publicos de sus scripts.</summary>
+	/// <summary>Ruta, posicion, giro en z, sprite, texto, volumen, si se ve, y los campos y propiedades publicos de sus scripts.</summary>
 	static void Ver (GameObject objeto) {
 		string linea = Ruta(objeto.transform) + " " + objeto.transform.position;
+		if (objeto.transform.localEulerAngles.z != 0) linea += string.Format(" giro={0:0.##}", objeto.transform.localEulerAngles.z);
 		tk2dSprite sprite = objeto.GetComponent<tk2dSprite>();
 		if (sprite != null && sprite.nombre_sprite.Length > 0) linea += " sprite=" + sprite.nombre_sprite;
 		tk2dTextMesh texto = objeto.GetComponent<tk2dTextMesh>();
 		if (texto != null) linea += " texto=\"" + (texto.texto_mostrado ?? string.Empty).Replace("\n", "\\n") + "\"";
+		AudioSource fuente = objeto.GetComponent<AudioSource>();
+		if (fuente != null) linea += string.Format(" volumen={0:0.##}", fuente.volume);
 		Renderer renderer = objeto.GetComponent<Renderer>();
 		if (renderer != null) linea += renderer.enabled && objeto.transform.localScale.x != 0 && (sprite == null || sprite.color.a > 0) ? " visible" : " oculto";
 		Motor.salida(linea);
