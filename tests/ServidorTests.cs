@@ -39,6 +39,10 @@ namespace Pruebas
 			server.GetUsuarioEquipo(Global.user_id);
 			Assert.True(Ayuda.Hasta(() => equipo != 0, 10));
 			Assert.Equal(Jugador.Personajes.LECHE, equipo);
+
+			// Una contraseña con caracteres reservados en las direcciones también entra.
+			Assert.True(Autentifica(server, "pepe", "gol#10/sur?"));
+			Assert.Equal("404", Global.user_id);
 		}
 
 		[Fact]

@@ -147,6 +147,9 @@ namespace Brivitra{
 						onUsuarioEquipo(4);
 						Console.Log("AZUCAR!");
 					}
+					if(Array.IndexOf(hashes_equipos, resultado["response"].ToString()) == -1){
+						onUsuarioEquipo(-1);//error
+					}
 
 				}
 			}
@@ -155,7 +158,7 @@ namespace Brivitra{
 			//await por test delay
 			yield return new WaitForSeconds(1);
 			//peticion de comprobacion de servidor
-			WWW peticion = new WWW(@Uri.EscapeUriString(Global.server_peticiones_auth+usuario_usuario+"|"+usuario_password));
+			WWW peticion = new WWW(@Uri.EscapeUriString(Global.server_peticiones_auth)+Uri.EscapeDataString(usuario_usuario)+"|"+Uri.EscapeDataString(usuario_password));
 			yield return peticion;
 			
 			//guardando el resultado
