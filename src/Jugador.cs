@@ -905,8 +905,8 @@ public class Jugador : MonoBehaviour {
 	{
 		// The player faces the target before the wind-up; the target position is read again after
 		// the delay.
-		if(juego.jugador[juego.balon.id_objetivo].transform.position.x < this.transform.position.x) { if(this.transform.localScale.x < 0)  {this.transform.localScale = new Vector3(-1,1,1);} } //Cambio de orientacion al objetivo: izquierda
-		if(juego.jugador[juego.balon.id_objetivo].transform.position.x > this.transform.position.x) { if(this.transform.localScale.x > 0)  {this.transform.localScale = new Vector3(1,1,1);} } //Cambio de orientacion al objetivo: derecha
+		if(juego.jugador[juego.balon.id_objetivo].transform.position.x < this.transform.position.x) { if(this.transform.localScale.x > 0)  {this.transform.localScale = new Vector3(-1,1,1);} } //Cambio de orientacion al objetivo: izquierda
+		if(juego.jugador[juego.balon.id_objetivo].transform.position.x > this.transform.position.x) { if(this.transform.localScale.x < 0)  {this.transform.localScale = new Vector3(1,1,1);} } //Cambio de orientacion al objetivo: derecha
 
 		yield return new WaitForSeconds(delay); //Retraso para que se aprecie la animacion de tirar antes de que se mueva el balon
 
@@ -937,8 +937,8 @@ public class Jugador : MonoBehaviour {
 
 			if(companero != -1)
 			{
-				if(juego.jugador[companero].transform.position.x > this.transform.position.x) { if(this.transform.localScale.x < 0)  {this.transform.localScale = new Vector3(-1,1,1);} } //Cambio de orientacion al compañero: izquierda
-				if(juego.jugador[companero].transform.position.x < this.transform.position.x) { if(this.transform.localScale.x > 0)  {this.transform.localScale = new Vector3(1,1,1);} } //Cambio de orientacion al compañero: derecha
+				if(juego.jugador[companero].transform.position.x < this.transform.position.x) { if(this.transform.localScale.x > 0)  {this.transform.localScale = new Vector3(-1,1,1);} } //Cambio de orientacion al compañero: izquierda
+				if(juego.jugador[companero].transform.position.x > this.transform.position.x) { if(this.transform.localScale.x < 0)  {this.transform.localScale = new Vector3(1,1,1);} } //Cambio de orientacion al compañero: derecha
 				
 				juego.balon.jugador_accion = this.id;
 				juego.balon.equipo_accion = this.equipo;
