@@ -106,8 +106,9 @@ public class PantallaInstrucciones : MonoBehaviour {
 		};
 		boton_reglas.GetComponent<Brivitra.ReceptorRaton>().onMouseDownAction = delegate() {
 			// pantalla_cambiando blocks tab switches and closing until MostrarComplete clears it
-			// at the end of the show/hide tween.
-			if (!pantalla_cambiando) {
+			// at the end of the show/hide tween. With the rules already shown nothing moves, as the
+			// relative hide and show would run at once on the same panel.
+			if (!pantalla_cambiando && pantalla_mostrando != PantallasInstrucciones.REGLAS) {
 				pantalla_cambiando = true;
 				// The order matters: the panel still selected is hidden first, then the selection
 				// changes and the new panel is shown.
